@@ -49,14 +49,19 @@ public class GameTests
 		Set("player" + player + "score", 0);
 	}
 
+	private static FieldInfo Field(string name)
+	{
+		return typeof(_SmallBasicProgram).GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
+	}
+
 	private static void Set(string field, Primitive value)
 	{
-		typeof(_SmallBasicProgram).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+		Field(field).SetValue(null, value);
 	}
 
 	private static string Get(string field)
 	{
-		return typeof(_SmallBasicProgram).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null).ToString();
+		return Field(field).GetValue(null).ToString();
 	}
 
 	// A key pressed in the game's window, through the window's own key handling.

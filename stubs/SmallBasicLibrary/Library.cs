@@ -31,12 +31,13 @@ namespace Microsoft.SmallBasic.Library
 
 		internal static Image Get(Primitive path)
 		{
+			string file = path.ToString();
 			Image image;
-			if (!images.TryGetValue(path.ToString(), out image))
+			if (!images.TryGetValue(file, out image))
 			{
 				// Read through a stream: Image.FromFile does not see the paths that MONO_IOMAP maps.
-				image = Image.FromStream(new MemoryStream(File.ReadAllBytes(path.ToString())));
-				images[path.ToString()] = image;
+				image = Image.FromStream(new MemoryStream(File.ReadAllBytes(file)));
+				images[file] = image;
 			}
 			return image;
 		}

@@ -56,10 +56,10 @@ internal sealed class _SmallBasicProgram
 		player2y = (Primitive)Math.GetRandomNumber((Primitive)600.0);
 		player2direction = (Primitive)"left";
 		player2score = (Primitive)0.0;
-		// The chest position uses the window size set above; 600 by 600 gives coordinates from 0
-		// to 600.
-		chestx = (Primitive)Math.GetRandomNumber((Primitive)GraphicsWindow.Width);
-		chesty = (Primitive)Math.GetRandomNumber((Primitive)GraphicsWindow.Height);
+		// The chest position uses the window size set above less the chest's size, so the whole
+		// chest lies inside the window.
+		chestx = (Primitive)Math.GetRandomNumber(GraphicsWindow.Width - (Primitive)ImageList.GetWidthOfImage(chest));
+		chesty = (Primitive)Math.GetRandomNumber(GraphicsWindow.Height - (Primitive)ImageList.GetHeightOfImage(chest));
 		while (Primitive.ConvertToBoolean((Primitive)"true"))
 		{
 			updategame();
@@ -157,9 +157,8 @@ internal sealed class _SmallBasicProgram
 		// moving per tick at most one edge can be crossed, so this holds.
 		if (Primitive.ConvertToBoolean((Primitive)(player1x < (Primitive)0.0)))
 		{
-			// A character leaving past the left edge reappears at x equal to the window width,
-			// which then falls back to 0 on the next tick unless it keeps moving left.
-			player1x = (Primitive)GraphicsWindow.Width;
+			// A character leaving past the left edge reappears one step inside the right edge.
+			player1x = GraphicsWindow.Width - (Primitive)10.0;
 		}
 		else if (Primitive.ConvertToBoolean((Primitive)(player1x >= GraphicsWindow.Width)))
 		{
@@ -167,7 +166,7 @@ internal sealed class _SmallBasicProgram
 		}
 		else if (Primitive.ConvertToBoolean((Primitive)(player1y < (Primitive)0.0)))
 		{
-			player1y = (Primitive)GraphicsWindow.Height;
+			player1y = GraphicsWindow.Height - (Primitive)10.0;
 		}
 		else if (Primitive.ConvertToBoolean((Primitive)(player1y >= GraphicsWindow.Height)))
 		{
@@ -175,7 +174,7 @@ internal sealed class _SmallBasicProgram
 		}
 		if (Primitive.ConvertToBoolean((Primitive)(player2x < (Primitive)0.0)))
 		{
-			player2x = (Primitive)GraphicsWindow.Width;
+			player2x = GraphicsWindow.Width - (Primitive)10.0;
 		}
 		else if (Primitive.ConvertToBoolean((Primitive)(player2x >= GraphicsWindow.Width)))
 		{
@@ -183,7 +182,7 @@ internal sealed class _SmallBasicProgram
 		}
 		else if (Primitive.ConvertToBoolean((Primitive)(player2y < (Primitive)0.0)))
 		{
-			player2y = (Primitive)GraphicsWindow.Height;
+			player2y = GraphicsWindow.Height - (Primitive)10.0;
 		}
 		else if (Primitive.ConvertToBoolean((Primitive)(player2y >= GraphicsWindow.Height)))
 		{
@@ -201,16 +200,16 @@ internal sealed class _SmallBasicProgram
 		if (Primitive.ConvertToBoolean((Primitive)(((Primitive)(((Primitive)(player1x + (Primitive)ImageList.GetWidthOfImage(batman) >= chestx) & (Primitive)(player1x <= chestx + (Primitive)ImageList.GetWidthOfImage(chest))) & (Primitive)(player1y + (Primitive)ImageList.GetHeightOfImage(batman) >= chesty)) & (Primitive)(player1y <= chesty + (Primitive)ImageList.GetHeightOfImage(chest))))))
 		{
 			player1score += (Primitive)1.0;
-			chestx = (Primitive)Math.GetRandomNumber((Primitive)GraphicsWindow.Width);
-			chesty = (Primitive)Math.GetRandomNumber((Primitive)GraphicsWindow.Height);
+			chestx = (Primitive)Math.GetRandomNumber(GraphicsWindow.Width - (Primitive)ImageList.GetWidthOfImage(chest));
+			chesty = (Primitive)Math.GetRandomNumber(GraphicsWindow.Height - (Primitive)ImageList.GetHeightOfImage(chest));
 		}
 		// Player 1 is tested first, so if both touch the chest in one tick, player 1 scores, the
 		// chest moves, and player 2 is then tested against the new position.
 		if (Primitive.ConvertToBoolean((Primitive)(((Primitive)(((Primitive)(player2x + (Primitive)ImageList.GetWidthOfImage(superman) >= chestx) & (Primitive)(player2x <= chestx + (Primitive)ImageList.GetWidthOfImage(chest))) & (Primitive)(player2y + (Primitive)ImageList.GetHeightOfImage(superman) >= chesty)) & (Primitive)(player2y <= chesty + (Primitive)ImageList.GetHeightOfImage(chest))))))
 		{
 			player2score += (Primitive)1.0;
-			chestx = (Primitive)Math.GetRandomNumber((Primitive)GraphicsWindow.Width);
-			chesty = (Primitive)Math.GetRandomNumber((Primitive)GraphicsWindow.Height);
+			chestx = (Primitive)Math.GetRandomNumber(GraphicsWindow.Width - (Primitive)ImageList.GetWidthOfImage(chest));
+			chesty = (Primitive)Math.GetRandomNumber(GraphicsWindow.Height - (Primitive)ImageList.GetHeightOfImage(chest));
 		}
 		// The win test uses greater than 5, so a player needs 6 points to win.
 		if (Primitive.ConvertToBoolean((Primitive)(player1score > (Primitive)5.0)))

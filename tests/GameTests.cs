@@ -114,9 +114,9 @@ public class GameTests
 	[InlineData("down", 300, 300, 300, 310)]
 	[InlineData("left", 300, 300, 290, 300)]
 	[InlineData("right", 300, 300, 310, 300)]
-	[InlineData("up", 300, 5, 300, 600)]
+	[InlineData("up", 300, 0, 300, 590)]
 	[InlineData("down", 300, 590, 300, 0)]
-	[InlineData("left", 5, 300, 600, 300)]
+	[InlineData("left", 0, 300, 590, 300)]
 	[InlineData("right", 590, 300, 0, 300)]
 	public void EachTickMovesTenPixelsAndWrapsAtTheOppositeEdge(string direction, int x, int y, int newX, int newY)
 	{

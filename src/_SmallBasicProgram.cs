@@ -58,8 +58,8 @@ internal sealed class _SmallBasicProgram
 		player2score = (Primitive)0.0;
 		// The chest position uses the window size set above less the chest's size, so the whole
 		// chest lies inside the window.
-		chestx = (Primitive)Math.GetRandomNumber(GraphicsWindow.Width - (Primitive)ImageList.GetWidthOfImage(chest));
-		chesty = (Primitive)Math.GetRandomNumber(GraphicsWindow.Height - (Primitive)ImageList.GetHeightOfImage(chest));
+		chestx = Math.GetRandomNumber(GraphicsWindow.Width - ImageList.GetWidthOfImage(chest));
+		chesty = Math.GetRandomNumber(GraphicsWindow.Height - ImageList.GetHeightOfImage(chest));
 		while (Primitive.ConvertToBoolean((Primitive)"true"))
 		{
 			updategame();
@@ -200,16 +200,16 @@ internal sealed class _SmallBasicProgram
 		if (Primitive.ConvertToBoolean((Primitive)(((Primitive)(((Primitive)(player1x + (Primitive)ImageList.GetWidthOfImage(batman) >= chestx) & (Primitive)(player1x <= chestx + (Primitive)ImageList.GetWidthOfImage(chest))) & (Primitive)(player1y + (Primitive)ImageList.GetHeightOfImage(batman) >= chesty)) & (Primitive)(player1y <= chesty + (Primitive)ImageList.GetHeightOfImage(chest))))))
 		{
 			player1score += (Primitive)1.0;
-			chestx = (Primitive)Math.GetRandomNumber(GraphicsWindow.Width - (Primitive)ImageList.GetWidthOfImage(chest));
-			chesty = (Primitive)Math.GetRandomNumber(GraphicsWindow.Height - (Primitive)ImageList.GetHeightOfImage(chest));
+			chestx = Math.GetRandomNumber(GraphicsWindow.Width - ImageList.GetWidthOfImage(chest));
+			chesty = Math.GetRandomNumber(GraphicsWindow.Height - ImageList.GetHeightOfImage(chest));
 		}
 		// Player 1 is tested first, so if both touch the chest in one tick, player 1 scores, the
 		// chest moves, and player 2 is then tested against the new position.
 		if (Primitive.ConvertToBoolean((Primitive)(((Primitive)(((Primitive)(player2x + (Primitive)ImageList.GetWidthOfImage(superman) >= chestx) & (Primitive)(player2x <= chestx + (Primitive)ImageList.GetWidthOfImage(chest))) & (Primitive)(player2y + (Primitive)ImageList.GetHeightOfImage(superman) >= chesty)) & (Primitive)(player2y <= chesty + (Primitive)ImageList.GetHeightOfImage(chest))))))
 		{
 			player2score += (Primitive)1.0;
-			chestx = (Primitive)Math.GetRandomNumber(GraphicsWindow.Width - (Primitive)ImageList.GetWidthOfImage(chest));
-			chesty = (Primitive)Math.GetRandomNumber(GraphicsWindow.Height - (Primitive)ImageList.GetHeightOfImage(chest));
+			chestx = Math.GetRandomNumber(GraphicsWindow.Width - ImageList.GetWidthOfImage(chest));
+			chesty = Math.GetRandomNumber(GraphicsWindow.Height - ImageList.GetHeightOfImage(chest));
 		}
 		// The win test uses greater than 5, so a player needs 6 points to win.
 		if (Primitive.ConvertToBoolean((Primitive)(player1score > (Primitive)5.0)))

@@ -48,12 +48,12 @@ internal sealed class _SmallBasicProgram
 		batman = (Primitive)ImageList.LoadImage(path + (Primitive)"\\Batman.png");
 		superman = (Primitive)ImageList.LoadImage(path + (Primitive)"\\Superman.png");
 		chest = (Primitive)ImageList.LoadImage(path + (Primitive)"\\Chest.png");
-		player1x = (Primitive)Math.GetRandomNumber((Primitive)600.0);
-		player1y = (Primitive)Math.GetRandomNumber((Primitive)600.0);
+		player1x = Math.GetRandomNumber(GraphicsWindow.Width);
+		player1y = Math.GetRandomNumber(GraphicsWindow.Height);
 		player1direction = (Primitive)"right";
 		player1score = (Primitive)0.0;
-		player2x = (Primitive)Math.GetRandomNumber((Primitive)600.0);
-		player2y = (Primitive)Math.GetRandomNumber((Primitive)600.0);
+		player2x = Math.GetRandomNumber(GraphicsWindow.Width);
+		player2y = Math.GetRandomNumber(GraphicsWindow.Height);
 		player2direction = (Primitive)"left";
 		player2score = (Primitive)0.0;
 		// The chest position uses the window size set above less the chest's size, so the whole

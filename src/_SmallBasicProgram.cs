@@ -197,7 +197,7 @@ internal sealed class _SmallBasicProgram
 		// Axis-aligned box overlap between the character image and the chest image, edges
 		// inclusive: touching counts. Example: Batman at x=100 with width 50 reaches 150, so a
 		// chest at x=150 overlaps on that axis.
-		if (Primitive.ConvertToBoolean((Primitive)(((Primitive)(((Primitive)(player1x + (Primitive)ImageList.GetWidthOfImage(batman) >= chestx) & (Primitive)(player1x <= chestx + (Primitive)ImageList.GetWidthOfImage(chest))) & (Primitive)(player1y + (Primitive)ImageList.GetHeightOfImage(batman) >= chesty)) & (Primitive)(player1y <= chesty + (Primitive)ImageList.GetHeightOfImage(chest))))))
+		if (Primitive.ConvertToBoolean((Primitive)(player1x + ImageList.GetWidthOfImage(batman) >= chestx) & (Primitive)(player1x <= chestx + ImageList.GetWidthOfImage(chest)) & (Primitive)(player1y + ImageList.GetHeightOfImage(batman) >= chesty) & (Primitive)(player1y <= chesty + ImageList.GetHeightOfImage(chest))))
 		{
 			player1score += (Primitive)1.0;
 			chestx = Math.GetRandomNumber(GraphicsWindow.Width - ImageList.GetWidthOfImage(chest));
@@ -205,7 +205,7 @@ internal sealed class _SmallBasicProgram
 		}
 		// Player 1 is tested first, so if both touch the chest in one tick, player 1 scores, the
 		// chest moves, and player 2 is then tested against the new position.
-		if (Primitive.ConvertToBoolean((Primitive)(((Primitive)(((Primitive)(player2x + (Primitive)ImageList.GetWidthOfImage(superman) >= chestx) & (Primitive)(player2x <= chestx + (Primitive)ImageList.GetWidthOfImage(chest))) & (Primitive)(player2y + (Primitive)ImageList.GetHeightOfImage(superman) >= chesty)) & (Primitive)(player2y <= chesty + (Primitive)ImageList.GetHeightOfImage(chest))))))
+		if (Primitive.ConvertToBoolean((Primitive)(player2x + ImageList.GetWidthOfImage(superman) >= chestx) & (Primitive)(player2x <= chestx + ImageList.GetWidthOfImage(chest)) & (Primitive)(player2y + ImageList.GetHeightOfImage(superman) >= chesty) & (Primitive)(player2y <= chesty + ImageList.GetHeightOfImage(chest))))
 		{
 			player2score += (Primitive)1.0;
 			chestx = Math.GetRandomNumber(GraphicsWindow.Width - ImageList.GetWidthOfImage(chest));
